@@ -268,10 +268,10 @@ public static class Program
         cage.animator = animator;
         cage.treeLight = Make("Tree Light", 0, 2, tree);
 
-        var left = Make("Kill Ray Left", -10, -15).AddComponent<FallDetection>();
+        var left = Make("Kill Ray Left", -40, -15).AddComponent<FallDetection>();
         left.detectionPoint = left.transform;
         left.character = alex;
-        var right = Make("Kill Ray Right", 150, -15).AddComponent<FallDetection2>();
+        var right = Make("Kill Ray Right", 170, -15).AddComponent<FallDetection2>();
         right.detectionPoint = right.transform;
         right.character = alex;
 
