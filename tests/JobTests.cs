@@ -233,19 +233,26 @@ public class JobTests
     public void PressurePlates()
     {
         Play.Begin("play");
+        GameObject trick = Play.At(88, 5);
         Play.Put(88);
         Play.Do("wait 60");
         Assert.Contains("sound buttonPress", Play.Output());
+        Assert.Equal(91, trick.transform.position.x, 3);
     }
 
     [Fact]
     public void FallingTiles()
     {
         Play.Begin("play");
+        GameObject tile = Play.At(103.5f, -0.25f);
         Play.Put(103.5f);
         Play.Do("wait 10");
+        Assert.True(tile.transform.position.y < -0.25f);
         Assert.True(Play.Alex.transform.position.y < 0);
-        Play.Do("wait 150");
+        Play.Do("wait 140");
+        Assert.True(tile);
+        Play.Do("wait 10");
+        Assert.False(tile);
     }
 
     [Fact]

@@ -49,6 +49,9 @@ public static class Play
 
     public static GameObject Find(string tag) => GameObject.FindGameObjectWithTag(tag);
 
+    // The object whose collider lies at a place of the level, or null.
+    public static GameObject At(float x, float y) => Physics2D.OverlapCircle(new Vector2(x, y), 0.05f)?.gameObject;
+
     // Puts Alex at a place, at rest.
     public static void Put(float x, float y = 0.5f)
     {
