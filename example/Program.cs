@@ -83,10 +83,17 @@ public static class Program
         Input.horizontal = Input.vertical = 0;
     }
 
-    // A button calls its method, then the frame goes on.
+    // A button calls its method, then the frame goes on; an exception is printed, as Unity logs it.
     static void Press(Action button)
     {
-        button();
+        try
+        {
+            button();
+        }
+        catch (Exception e)
+        {
+            Console.Error.WriteLine(e);
+        }
         Engine.Step();
     }
 
