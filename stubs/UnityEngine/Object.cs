@@ -200,7 +200,9 @@ namespace UnityEngine
         {
             try
             {
-                done = !routine.MoveNext();
+                // A routine that stops itself, or deactivates its object, stays stopped.
+                bool more = routine.MoveNext();
+                done = done || !more;
                 until = Time.time + (routine.Current is WaitForSeconds w ? w.seconds : 0.01f);
             }
             catch (Exception e)
