@@ -131,16 +131,17 @@ namespace UnityEngine
         internal static void Step()
         {
             float dt = Time.deltaTime;
+            // Moving bodies changes where colliders are, not which ones take part.
+            List<Collider2D> all = Colliders();
             foreach (Rigidbody2D rb in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody2D>()).Where(r => r.simulated).ToList())
             {
                 rb.Move(dt);
                 if (rb.bodyType == RigidbodyType2D.Dynamic)
                 {
-                    Solve(rb);
+                    Solve(rb, all.Where(c => !c.isTrigger).ToList());
                 }
             }
             var now = new HashSet<(Collider2D, Collider2D)>();
-            List<Collider2D> all = Colliders();
             for (int i = 0; i < all.Count; i++)
             {
                 for (int j = i + 1; j < all.Count; j++)
@@ -182,13 +183,12 @@ namespace UnityEngine
 
         // Pushes a Dynamic body's solid boxes out of solid boxes that are not Dynamic, along the shallowest
         // axis, the deepest contact first; the velocity into them stops and friction (0.4) slows the other axis.
-        static void Solve(Rigidbody2D rb)
+        static void Solve(Rigidbody2D rb, List<Collider2D> solids)
         {
-            List<Collider2D> all = Colliders().Where(c => !c.isTrigger).ToList();
-            foreach (Collider2D a in all.Where(c => c.attachedRigidbody == rb))
+            foreach (Collider2D a in solids.Where(c => c.attachedRigidbody == rb))
             {
-                var others = all.Where(c => c.attachedRigidbody == null || c.attachedRigidbody.bodyType != RigidbodyType2D.Dynamic)
-                    .OrderByDescending(c => Math.Max(Overlap(a, c).x, 0) * Math.Max(Overlap(a, c).y, 0)).ToList();
+                var others = solids.Where(c => c.attachedRigidbody == null || c.attachedRigidbody.bodyType != RigidbodyType2D.Dynamic)
+                    .Select(c => (c, o: Overlap(a, c))).OrderByDescending(p => Math.Max(p.o.x, 0) * Math.Max(p.o.y, 0)).Select(p => p.c).ToList();
                 foreach (Collider2D b in others)
                 {
                     Vector2 o = Overlap(a, b);
