@@ -10,7 +10,8 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    const int AnimalLayer = 8, PlayerLayer = 9;
+    const int AnimalLayer = 8;
+    const int PlayerLayer = 9;
     const string Commands = "commands: right N, left N, up N, down N, space, wait N, play, help, close, restart, menu, back, quit, gizmos";
     static GameObject alex;
     static SceneController sceneController;
@@ -80,7 +81,8 @@ public static class Program
         {
             Engine.Step();
         }
-        Input.horizontal = Input.vertical = 0;
+        Input.horizontal = 0;
+        Input.vertical = 0;
     }
 
     // A button calls its method, then the frame goes on; an exception is printed, as Unity logs it.
@@ -134,7 +136,8 @@ public static class Program
         return go;
     }
 
-    // The SFX object with a blank clip for each clip field, the canvas, the scene controller and the game manager.
+    // The SFX object with a blank clip for each clip field, the canvas, the scene controller and the game
+    // manager with its hidden help panel.
     static void Common()
     {
         var sfx = new GameObject("SFX") { tag = "SFX" };
@@ -148,6 +151,7 @@ public static class Program
         sceneController = new GameObject("SceneController").AddComponent<SceneController>();
         gameManager = new GameObject("GameManager").AddComponent<GameManager>();
         gameManager.sceneManager = sceneController.gameObject;
+        gameManager.helpUI = Hidden(Make("Help Panel", 0, 0));
         alex = null;
     }
 
@@ -161,7 +165,6 @@ public static class Program
         GameObject[] icons = Enumerable.Range(1, 4).Select(i => Hidden(Make("Crystal Icon " + i, i, 0, hud))).ToArray();
         gameManager.gameOverUI = Hidden(Make("Game Over Panel", 0, 0, hud));
         gameManager.winUI = Hidden(Make("Win Panel", 0, 0, hud));
-        gameManager.helpUI = Hidden(Make("Help Panel", 0, 0, hud));
 
         // Thick ground, so that the kill rays below the level see only what falls past its ends.
         Ground("Ground", -3, 103, 0);
@@ -287,18 +290,26 @@ public static class Program
         if (level == 1)
         {
             var door = end.AddComponent<OpenDoor>();
-            (door.crystalUI, door.crystalUI2, door.sceneManager) = (icons[0], icons[1], sceneController.gameObject);
+            door.crystalUI = icons[0];
+            door.crystalUI2 = icons[1];
+            door.sceneManager = sceneController.gameObject;
         }
         else if (level == 2)
         {
             var door = end.AddComponent<OpenDoor2>();
-            (door.crystalUI, door.crystalUI2, door.crystalUI3, door.crystalUI4) = (icons[0], icons[1], icons[2], icons[3]);
+            door.crystalUI = icons[0];
+            door.crystalUI2 = icons[1];
+            door.crystalUI3 = icons[2];
+            door.crystalUI4 = icons[3];
             door.sceneManager = sceneController.gameObject;
         }
         else
         {
             var victory = end.AddComponent<Victory>();
-            (victory.crystalUI, victory.crystalUI2, victory.crystalUI3, victory.crystalUI4) = (icons[0], icons[1], icons[2], icons[3]);
+            victory.crystalUI = icons[0];
+            victory.crystalUI2 = icons[1];
+            victory.crystalUI3 = icons[2];
+            victory.crystalUI4 = icons[3];
             victory.gameManager = gameManager.gameObject;
         }
     }

@@ -217,10 +217,13 @@ public class JobTests
     [Fact]
     public void PanelButtons()
     {
-        Play.Begin("play", "help");
-        Assert.Contains("Help Panel shown", Play.Output());
+        Play.Begin("help");
+        Assert.Contains("Help Panel shown\n0.02 sound select", Play.Output());
         Play.Do("close");
         Assert.Contains("Help Panel hidden", Play.Output());
+        Play.Do("play", "help", "close");
+        Assert.Equal(2, Play.Count("Help Panel shown"));
+        Assert.Equal(2, Play.Count("Help Panel hidden"));
         Play.Do("restart");
         Assert.Equal(2, Play.Count("scene Level 1"));
         Play.Do("menu");

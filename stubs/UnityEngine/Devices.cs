@@ -42,39 +42,21 @@ namespace UnityEngine.UI
 {
     public class Slider : MonoBehaviour
     {
-        float _min, _max = 1f, _value;
+        float current;
 
-        public float minValue
-        {
-            get => _min;
-            set
-            {
-                _min = value;
-                this.value = _value;
-            }
-        }
+        public float maxValue { get; set; } = 1f;
 
-        public float maxValue
-        {
-            get => _max;
-            set
-            {
-                _max = value;
-                this.value = _value;
-            }
-        }
-
-        // Clamped to the range; a change prints the bar.
+        // Clamped to the range from 0; a change prints the bar.
         public float value
         {
-            get => _value;
+            get => current;
             set
             {
-                float v = value < _min ? _min : value > _max ? _max : value;
-                if (v != _value)
+                float v = value < 0 ? 0 : value > maxValue ? maxValue : value;
+                if (v != current)
                 {
-                    _value = v;
-                    Engine.Print($"{gameObject.name} {_value}/{_max}");
+                    current = v;
+                    Engine.Print($"{gameObject.name} {current}/{maxValue}");
                 }
             }
         }

@@ -70,7 +70,8 @@ namespace UnityEngine
             doomed.Clear();
             Physics2D.touching.Clear();
             SceneManager.Clear();
-            Input.horizontal = Input.vertical = 0;
+            Input.horizontal = 0;
+            Input.vertical = 0;
             frame = 0;
             quit = false;
         }

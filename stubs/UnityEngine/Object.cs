@@ -91,7 +91,8 @@ namespace UnityEngine
     {
         public string tag = "Untagged";
         public int layer;
-        internal bool active = true, kept;
+        internal bool active = true;
+        internal bool kept;
         internal List<Component> components = new List<Component>();
         public Transform transform;
 
@@ -153,7 +154,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
 
         public bool CompareTag(string tag) => gameObject.tag == tag;
 
@@ -222,7 +222,7 @@ namespace UnityEngine
 
     public class Transform : Component
     {
-        Transform _parent;
+        Transform parentTransform;
         internal List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
@@ -232,12 +232,12 @@ namespace UnityEngine
         // As in Unity, a new parent keeps the world position.
         public Transform parent
         {
-            get => _parent;
+            get => parentTransform;
             set
             {
                 Vector3 p = position;
-                _parent?.children.Remove(this);
-                _parent = value;
+                parentTransform?.children.Remove(this);
+                parentTransform = value;
                 value?.children.Add(this);
                 position = p;
             }
@@ -245,11 +245,11 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get => _parent == null ? localPosition : _parent.TransformPoint(localPosition);
-            set => localPosition = _parent == null ? value : _parent.InverseTransformPoint(value);
+            get => parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition);
+            set => localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value);
         }
 
-        public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
+        public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
 
         public Vector3 TransformPoint(Vector3 p) => position + TransformDirection(Vector3.Scale(p, localScale));
 
@@ -259,9 +259,9 @@ namespace UnityEngine
             return new Vector3(d.x / localScale.x, d.y / localScale.y, d.z / localScale.z);
         }
 
-        public Vector3 TransformDirection(Vector3 d) => _parent == null ? Rotate(d, false) : _parent.TransformDirection(Rotate(d, false));
+        public Vector3 TransformDirection(Vector3 d) => parentTransform == null ? Rotate(d, false) : parentTransform.TransformDirection(Rotate(d, false));
 
-        public Vector3 InverseTransformDirection(Vector3 d) => Rotate(_parent == null ? d : _parent.InverseTransformDirection(d), true);
+        public Vector3 InverseTransformDirection(Vector3 d) => Rotate(parentTransform == null ? d : parentTransform.InverseTransformDirection(d), true);
 
         // Moves the object along its own axes.
         public void Translate(Vector3 translation) => position += TransformDirection(translation);
@@ -278,7 +278,8 @@ namespace UnityEngine
                 return v;
             }
             double r = degrees * Math.PI / 180;
-            float c = (float)Math.Cos(r), s = (float)Math.Sin(r);
+            float c = (float)Math.Cos(r);
+            float s = (float)Math.Sin(r);
             switch (axis)
             {
                 case 0: return new Vector3(v.x, c * v.y - s * v.z, s * v.y + c * v.z);

@@ -8,42 +8,29 @@ namespace UnityEngine
     public enum RigidbodyType2D
     {
         Dynamic,
-        Kinematic,
-        Static
+        Kinematic
     }
 
     public enum ForceMode2D
     {
-        Force,
         Impulse
     }
 
     public class Rigidbody2D : Component
     {
-        Vector2 force;
-
         public Vector2 velocity { get; set; }
-        public float mass { get; set; } = 1f;
         // Linear drag, as set in the editor.
         public float drag { get; set; }
         public float gravityScale { get; set; } = 1f;
         public RigidbodyType2D bodyType { get; set; }
         public bool simulated { get; set; } = true;
 
-        // Forces move Dynamic bodies only.
-        public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
+        // An impulse moves a Dynamic body only.
+        public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            if (bodyType != RigidbodyType2D.Dynamic)
+            if (bodyType == RigidbodyType2D.Dynamic)
             {
-                return;
-            }
-            if (mode == ForceMode2D.Impulse)
-            {
-                velocity += f * (1f / mass);
-            }
-            else
-            {
-                force += f;
+                velocity += force;
             }
         }
 
@@ -51,21 +38,16 @@ namespace UnityEngine
         {
             if (bodyType == RigidbodyType2D.Dynamic)
             {
-                Vector2 v = velocity + (force * (1f / mass) + new Vector2(0, -9.81f * gravityScale)) * dt;
+                Vector2 v = velocity + new Vector2(0, -9.81f * gravityScale) * dt;
                 velocity = v * (1f / (1f + dt * drag));
-                force = new Vector2(0, 0);
             }
-            if (bodyType != RigidbodyType2D.Static)
-            {
-                transform.position += (Vector3)(velocity * dt);
-            }
+            transform.position += (Vector3)(velocity * dt);
         }
     }
 
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
 
         public Rigidbody2D attachedRigidbody
         {
@@ -98,7 +80,7 @@ namespace UnityEngine
             get
             {
                 Vector3 s = transform.lossyScale;
-                return (transform.TransformPoint(offset), new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2));
+                return (transform.position, new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2));
             }
         }
     }
@@ -106,10 +88,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public float distance { get; internal set; }
-        public Vector2 point { get; internal set; }
-
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
@@ -146,8 +124,10 @@ namespace UnityEngine
             {
                 for (int j = i + 1; j < all.Count; j++)
                 {
-                    Collider2D a = all[i], b = all[j];
-                    Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Collider2D a = all[i];
+                    Collider2D b = all[j];
+                    Rigidbody2D ra = a.attachedRigidbody;
+                    Rigidbody2D rb = b.attachedRigidbody;
                     Vector2 o = Overlap(a, b);
                     if ((a.isTrigger || b.isTrigger) && (ra != null || rb != null) && ra != rb && o.x >= -0.01f && o.y >= -0.01f)
                     {
@@ -196,7 +176,8 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    Vector2 d = a.Box.c - b.Box.c, v = rb.velocity;
+                    Vector2 d = a.Box.c - b.Box.c;
+                    Vector2 v = rb.velocity;
                     if (o.x < o.y)
                     {
                         float side = d.x < 0 ? -1 : 1;
@@ -229,8 +210,12 @@ namespace UnityEngine
         static float Enter(Collider2D c, Vector2 origin, Vector2 direction, float distance)
         {
             var (cb, h) = c.Box;
-            float near = 0, far = distance;
-            float[] o = { origin.x, origin.y }, d = { direction.x, direction.y }, lo = { cb.x - h.x, cb.y - h.y }, hi = { cb.x + h.x, cb.y + h.y };
+            float near = 0;
+            float far = distance;
+            float[] o = { origin.x, origin.y };
+            float[] d = { direction.x, direction.y };
+            float[] lo = { cb.x - h.x, cb.y - h.y };
+            float[] hi = { cb.x + h.x, cb.y + h.y };
             for (int i = 0; i < 2; i++)
             {
                 if (d[i] == 0)
@@ -241,20 +226,20 @@ namespace UnityEngine
                     }
                     continue;
                 }
-                float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
+                float t1 = (lo[i] - o[i]) / d[i];
+                float t2 = (hi[i] - o[i]) / d[i];
                 near = Math.Max(near, Math.Min(t1, t2));
                 far = Math.Min(far, Math.Max(t1, t2));
             }
             return near <= far ? near : -1;
         }
 
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask = AllLayers) =>
-            Colliders().Where(c => (layerMask & 1 << c.gameObject.layer) != 0)
-                .Select(c => (c, t: Enter(c, origin, direction, distance))).Where(h => h.t >= 0).OrderBy(h => h.t)
-                .Select(h => new RaycastHit2D { collider = h.c, distance = h.t, point = origin + direction * h.t }).ToArray();
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) =>
+            Colliders().Select(c => (c, t: Enter(c, origin, direction, distance))).Where(h => h.t >= 0).OrderBy(h => h.t)
+                .Select(h => new RaycastHit2D { collider = h.c }).ToArray();
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask = AllLayers) =>
-            RaycastAll(origin, direction, distance, layerMask).FirstOrDefault();
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) =>
+            RaycastAll(origin, direction, distance).FirstOrDefault();
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = AllLayers) =>
             Colliders().Where(c => (layerMask & 1 << c.gameObject.layer) != 0 && Distance(c, point) <= radius).ToArray();
@@ -265,7 +250,8 @@ namespace UnityEngine
         static float Distance(Collider2D c, Vector2 p)
         {
             var (cb, h) = c.Box;
-            float dx = Math.Max(Math.Abs(p.x - cb.x) - h.x, 0), dy = Math.Max(Math.Abs(p.y - cb.y) - h.y, 0);
+            float dx = Math.Max(Math.Abs(p.x - cb.x) - h.x, 0);
+            float dy = Math.Max(Math.Abs(p.y - cb.y) - h.y, 0);
             return (float)Math.Sqrt(dx * dx + dy * dy);
         }
     }
