@@ -14,8 +14,11 @@ public class CoinCollect : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D other) 
     {
-        SoundEffectsManager.instance.PlaySFX(soundEffectsManager.collectCrystal);
-        crystal.SetActive(false);
-        crystalUI.SetActive(true);
+        if (other.CompareTag("Player"))
+        {
+            SoundEffectsManager.instance.PlaySFX(soundEffectsManager.collectCrystal);
+            crystal.SetActive(false);
+            crystalUI.SetActive(true);
+        }
     }
 }

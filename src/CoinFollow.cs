@@ -19,7 +19,7 @@ public class CoinFollow : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D other) 
     {
-        if(!target.activeSelf)
+        if(!target.activeSelf && other.CompareTag("Player"))
         {
             crystal.SetActive(false);
             crystalUI.SetActive(true);
@@ -32,7 +32,7 @@ public class CoinFollow : MonoBehaviour
         if(target.activeSelf)
         {
             VFX.SetActive(false);
-            transform.localScale = new Vector3(transform.localScale.x * 0.5f, transform.localScale.y * 0.5f, transform.localScale.z);
+            transform.localScale = new Vector3(initialLocalScale.x * 0.5f, initialLocalScale.y * 0.5f, initialLocalScale.z);
             transform.position = target.transform.position;
         }
         else if(!target.activeSelf)

@@ -45,7 +45,6 @@ public class Trigger5 : MonoBehaviour
             if (trick.position == destination.position)
             {
                 shouldReturn = true;
-                shouldMove = false;
                 hasTriggered = false;
             }
 

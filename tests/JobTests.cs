@@ -172,6 +172,9 @@ public class JobTests
     public void CollectCrystals()
     {
         Play.Begin("play");
+        Play.Find("Enemy").transform.position = new Vector3(14, 2.5f);
+        Play.Do("wait 2");
+        Assert.DoesNotContain("Crystal 1 hidden", Play.Output());
         Play.Put(14, 2.5f);
         Play.Do("wait 2");
         Assert.Contains("Crystal 1 hidden", Play.Output());

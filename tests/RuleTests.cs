@@ -186,12 +186,22 @@ public class PlayerRules
     {
         Play.Begin("play", "wait 10");
         GameObject bear = Play.Find("Enemy5");
+        GameObject carried = Physics2D.OverlapCircleAll(bear.transform.position, 0.05f).First(c => c.GetComponent<CoinFollow>()).gameObject;
+        Assert.Equal(0.5f, carried.transform.localScale.x);
         Play.Put(bear.transform.position.x - 3);
         Play.Do("wait 2");
         Play.Put(bear.transform.position.x);
         Play.Do("wait 2");
         Assert.DoesNotContain("Crystal 3 hidden", Play.Output());
-        Play.Crystals();
+        Play.Kill("Enemy5");
+        Play.Do("wait 260");
+        Play.Find("Enemy").transform.position = carried.transform.position;
+        Play.Do("wait 2");
+        Assert.DoesNotContain("Crystal 3 hidden", Play.Output());
+        Play.Put(carried.transform.position.x - 3);
+        Play.Do("wait 2");
+        Play.Put(carried.transform.position.x);
+        Play.Do("wait 2");
         Assert.Contains("Crystal 3 Glow shown", Play.Output());
         Assert.Contains("Crystal Icon 3 shown", Play.Output());
     }
@@ -273,18 +283,20 @@ public class LevelRules
     }
 
     [Fact]
-    public void Trigger5GoesOnOneStepAndComesBackOnTheNext()
+    public void Trigger5GoesAndComesBackEachTimeSheStepsOn()
     {
         Play.Begin("play");
         GameObject trick = Play.At(96, 5);
         Play.Put(96);
-        Play.Do("wait 80");
-        Assert.InRange(trick.transform.position.x, 98.9f, 99);
+        Play.Do("wait 50");
+        Assert.True(trick.transform.position.x > 98.9f);
+        Play.Do("wait 60");
+        Assert.Equal(96, trick.transform.position.x);
         Play.Put(0);
         Play.Do("wait 2");
         Play.Put(96);
-        Play.Do("wait 80");
-        Assert.Equal(96, trick.transform.position.x);
+        Play.Do("wait 40");
+        Assert.True(trick.transform.position.x > 97);
         Assert.Equal(2, Play.Count("sound buttonPress"));
     }
 
