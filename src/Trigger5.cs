@@ -50,7 +50,7 @@ public class Trigger5 : MonoBehaviour
 
             if (shouldReturn)
             {
-                trick.position = Vector3.MoveTowards(trick.position, initialPoint, speed * Time.deltaTime); ;
+                trick.position = Vector3.MoveTowards(trick.position, initialPoint, speed * Time.deltaTime);
             }
 
             if (trick.position == initialPoint)
