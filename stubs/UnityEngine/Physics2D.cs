@@ -111,12 +111,13 @@ namespace UnityEngine
             float dt = Time.deltaTime;
             // Moving bodies changes where colliders are, not which ones take part.
             List<Collider2D> all = Colliders();
+            List<Collider2D> solids = all.Where(c => !c.isTrigger).ToList();
             foreach (Rigidbody2D rb in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody2D>()).Where(r => r.simulated).ToList())
             {
                 rb.Move(dt);
                 if (rb.bodyType == RigidbodyType2D.Dynamic)
                 {
-                    Solve(rb, all.Where(c => !c.isTrigger).ToList());
+                    Solve(rb, solids);
                 }
             }
             var now = new HashSet<(Collider2D, Collider2D)>();
